@@ -63,6 +63,8 @@ public class RoundSystem : Photon.MonoBehaviour
 
 	string nextMap;
 
+	public bool voiceChat;
+
 	public static RoundSystem instance;
 
 	void Awake () 
@@ -224,7 +226,7 @@ public class RoundSystem : Photon.MonoBehaviour
 		ControllerSystem.instance.SetActivePlayer (true, Team.Killer, pos, spawnDeaths.eulerAngles);
 	}
 	
-	void OnCreateCamera(Vector3 pos, Vector3 rot)
+	public void OnCreateCamera(Vector3 pos, Vector3 rot)
 	{		
 		PhotonCustomValue.SetTeam (PhotonNetwork.player, Team.Dead);
 
@@ -707,6 +709,22 @@ public class RoundSystem : Photon.MonoBehaviour
 		{
 			photonView.RPC ("PhotonOnSetGameSettings", PhotonTargets.All, speed, jump, gravity, fishEye, voiceChat);	
 		}
+	}
+
+	[PunRPC]
+	void PhotonOnSetGameSettings (float speed, float jump, float gravity, float fishEye, bool voiceChat)
+	{
+		vp_FPController controller = ControllerSystem.instance.playerController.FPController;
+
+		controller.speed = speed;
+
+		controller.jumpForce = jump;
+
+		controller.gravity = gravity;
+
+		Camera.main.fieldOfView = fishEye;
+
+		this.voiceChat = voiceChat;
 	}
 	
 	

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SceneList
+{
+	public static string GetSceneName()
+	{
+		return Application.loadedLevelName;
+	}
+}
