@@ -77,6 +77,8 @@ public class RoundSystem : Photon.MonoBehaviour
 		if(!PhotonNetwork.connected)
 		{
 			Application.LoadLevel("Menu");
+
+			return;
 		}
 		
 		//init player
@@ -285,6 +287,8 @@ public class RoundSystem : Photon.MonoBehaviour
 		if (PhotonNetwork.isMasterClient && !string.IsNullOrEmpty (nextMap)) 
 		{
 			OnLoadMap(nextMap);
+
+			return;
 		}
 
 		if (PhotonNetwork.playerList.Length <= 1) 
@@ -453,7 +457,7 @@ public class RoundSystem : Photon.MonoBehaviour
 
 				CancelInvoke ("OnShowTimer");
 
-				OnEventDispatch("PlayRound");
+				EventSystem.Dispatch ("PlayRound");
 			}
 			else
 			{
@@ -694,8 +698,12 @@ public class RoundSystem : Photon.MonoBehaviour
 	}
 
 	[PunRPC]
-	void PhotonOnKickPlayer()
+	void PhotonOnKickPlayer(PhotonMessageInfo info)
 	{
+		if (!info.sender.isMasterClient) {
+			return;		
+		}
+
 		PlayerPrefsSystem.SetKicks1 ();
 
 		OnSendUIStatus (UIColor.TeamColor (PhotonNetwork.player) + " @", false, "kicked from the server");
@@ -782,8 +790,12 @@ public class RoundSystem : Photon.MonoBehaviour
 	}
 
 	[PunRPC]
-	void PhotonOnLoadMap(string map)
+	void PhotonOnLoadMap(string map, PhotonMessageInfo info)
 	{
+		if (!info.sender.isMasterClient) {
+			return;		
+		}
+
 		PhotonNetwork.RemoveRPCs(PhotonNetwork.player);
 		
 		PhotonNetwork.DestroyPlayerObjects(PhotonNetwork.player);

@@ -63,7 +63,7 @@ public class UIChat : MonoBehaviour
 			 || text.Contains ("#anim_4") 
 			 || text.Contains ("#anim_5")) {
 				
-				ControllerSystem.instance.playerController.PlayAnimation (int.Parse (text [text.Length - 1].ToString ()));
+				ControllerSystem.instance.playerController.PlayAnimation (int.Parse (text [text.IndexOf ("#anim_") + 6].ToString ()));
 			
 			} else {
 			

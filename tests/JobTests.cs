@@ -124,6 +124,8 @@ public class JobTests
 		Assert.Contains("[00ff00]Player[-]: you ****\n", Shown);
 		Submit("#anim_4");
 		Assert.Equal("anim_4", player.animator.state);
+		Submit("#anim_2 hi");
+		Assert.Equal("anim_2", player.animator.state);
 		PlayerPrefsSystem.SetBool("Chat", false);
 		EventSystem.Dispatch("SaveSettings");
 		Submit("hidden");
@@ -159,6 +161,7 @@ public class JobTests
 		Engine.Run(0.5f);
 		Assert.DoesNotContain(guest, PhotonNetwork.playerList);
 		PhotonPlayer master = PhotonNetwork.Join("Master");
+		PhotonNetwork.Receive(round.photonView, "PhotonOnKickPlayer", master);
 		PhotonNetwork.SetMasterClient(master);
 		round.OnKickPlayer(master);
 		Assert.False(Sent(master, "PhotonOnKickPlayer"));
@@ -184,7 +187,9 @@ public class JobTests
 	{
 		round.OnSetNextMap("Forest");
 		Assert.Contains("[Toast] Change map in the next round\n", Shown);
-		PlayRound();
+		PhotonNetwork.Receive(round.photonView, "PhotonOnLoadMap", PhotonNetwork.Join("Guest"), "Desert");
+		PhotonPlayer guest = PlayRound();
+		Assert.Equal(Team.Dead, TeamOf(guest));
 		Assert.Equal("Forest", Application.loadedLevelName);
 		Assert.Equal("Forest", PhotonNetwork.room.CustomProperties["MapName"]);
 	}
