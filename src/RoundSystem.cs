@@ -453,11 +453,11 @@ public class RoundSystem : Photon.MonoBehaviour
 				if(PhotonNetwork.isMasterClient)
 				{
 					OnSendUIMainStatus("Go");
+
+					OnEventDispatch("PlayRound");
 				}
 
 				CancelInvoke ("OnShowTimer");
-
-				EventSystem.Dispatch ("PlayRound");
 			}
 			else
 			{
