@@ -644,7 +644,7 @@ public class RoundSystem : Photon.MonoBehaviour
 
 	void OnAddFriendsYes()
 	{
-		CrossServiceSystem.OnUnlockAchievementsСompanion ();
+		CrossServiceSystem.OnUnlockAchievementsCompanion ();
 
 		PlayerPrefsSystem.SetFriendsAdd (playerSendFriend.NickName);
 
@@ -671,7 +671,7 @@ public class RoundSystem : Photon.MonoBehaviour
 
 			PlayerPrefsSystem.SetFriendsAdd(p.NickName);
 			
-			CrossServiceSystem.OnUnlockAchievementsСompanion ();
+			CrossServiceSystem.OnUnlockAchievementsCompanion ();
 		} 
 		else 
 		{

@@ -6,6 +6,6 @@ public static class CrossServiceSystem
 	public static List<string> unlocked = new();
 	public static int rounds;
 	public static void OnIncrementAchievementsRounds() => rounds++;
-	public static void OnUnlockAchievementsСompanion() => unlocked.Add("Companion");
+	public static void OnUnlockAchievementsCompanion() => unlocked.Add("Companion");
 	public static void OnUnlockAchievementsBadWord() => unlocked.Add("BadWord");
 }
