@@ -159,9 +159,9 @@ public class RoundSystem : Photon.MonoBehaviour
 		}
 		else 
 		{
-			string textOld = Localization.Get (localize);
+			string textLocalized = Localization.Get (localize);
 
-			text = text.Replace ("@", textOld);
+			text = text.Replace ("@", textLocalized);
 			UIStatus.instance.OnNewLine (text);		
 		}	
 	}
@@ -180,9 +180,9 @@ public class RoundSystem : Photon.MonoBehaviour
 		}
 		else 
 		{
-			string textOld = Localization.Get (localize);
+			string textLocalized = Localization.Get (localize);
 
-			text = text.Replace ("@", textOld);
+			text = text.Replace ("@", textLocalized);
 			UIMainStatus.ShowText (text);		
 		}
 	}
