@@ -1,4 +1,4 @@
-// The start: builds the round scene in code, as Unity's scene would hold it (the tests use Start() too), joins a room
+// Builds the round scene in code, as Unity's scene would hold it (the tests use Start() too), joins a room
 // as master and plays a round against a guest who then leaves. The labels' output is what it shows.
 using UnityEngine;
 

@@ -9,7 +9,7 @@ using Team = RoundSystem.Team;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts the example's scene as master; what the labels show is read from the console.
-public class JobTests
+public class GameTests
 {
 	StringWriter shown = new StringWriter();
 
@@ -19,7 +19,7 @@ public class JobTests
 
 	PhotonPlayer me;
 
-	public JobTests()
+	public GameTests()
 	{
 		Console.SetOut(shown);
 		PlayerPrefs.DeleteAll();
